@@ -1,0 +1,11 @@
+namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate
+{
+    public enum ProgressType
+    {
+        Normal,
+
+        Faulted,
+        
+        Completed
+    }
+}

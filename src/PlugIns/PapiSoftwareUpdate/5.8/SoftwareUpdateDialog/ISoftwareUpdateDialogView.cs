@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+
+namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.SoftwareUpdateDialog
+{
+    internal interface ISoftwareUpdateDialogView
+    {
+        Exception SoftwareUpdateError { get; set; }
+
+        bool Canceled { get; set; }
+
+        DialogResult ShowUserInteractionDialog(string message, string title, MessageBoxButtons buttons);
+
+        void SetProgress(int progressPercentage, string message, ProgressType progressType);
+
+        void SetCancelButtonEnabled(bool enabled);
+
+        void CloseSoftwareUpdateDialog();
+    }
+}
