@@ -1,6 +1,7 @@
 using System;
 using Nokia.CareSuite.PlugIns.DataPackageDownload;
 using Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.EventArgs;
+using ProgressChangedEventArgs = Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.EventArgs.ProgressChangedEventArgs;
 
 namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.SoftwareUpdateDialog
 {

@@ -6,6 +6,7 @@ using Nokia.CareSuite.PlugIns.DataPackageDownload;
 using Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.EventArgs;
 using Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.Properties;
 using Nokia.ProductApi.Firmware;
+using ProgressChangedEventArgs = Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.EventArgs.ProgressChangedEventArgs;
 
 namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.SoftwareUpdateDialog
 {
