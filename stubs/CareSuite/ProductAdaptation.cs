@@ -20,11 +20,8 @@ namespace Nokia.CareSuite.ProductAdaptation
     {
         public PapiStateChangedEventArgs(PapiState oldState, PapiState newState)
         {
-            this.OldState = oldState;
             this.NewState = newState;
         }
-
-        public PapiState OldState { get; private set; }
 
         public PapiState NewState { get; private set; }
     }
