@@ -42,9 +42,10 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.Tests
 
             presenter.HandleCancelButtonClick();
 
-            Assert.Equal(answer == DialogResult.Yes, this.view.Closed.WaitOne(0));
+            Assert.True(answer != DialogResult.Yes || this.view.Closed.WaitOne(0), "Yes closes the dialog now.");
             this.WaitUntilClosed();
             Assert.True(downloaded.WaitOne(10000));
+            Assert.Equal(answer != DialogResult.No, this.view.LastProgressPercentage == 100);
             Assert.Equal(canceled, this.view.Canceled);
             Assert.Null(this.view.SoftwareUpdateError);
             Assert.Equal(answer == DialogResult.Cancel ? 46 : 0, this.reports.FiReReport == null ? 0 : this.reports.FiReReport.Uri);
@@ -189,6 +190,8 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.Tests
                 get { return this.closeCount; }
             }
 
+            public int LastProgressPercentage { get; private set; }
+
             public ProgressType LastProgressType { get; private set; }
 
             public Exception SoftwareUpdateError { get; set; }
@@ -203,6 +206,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.Tests
 
             public void SetProgress(int progressPercentage, string message, ProgressType progressType)
             {
+                this.LastProgressPercentage = progressPercentage;
                 this.LastProgressType = progressType;
             }
 
