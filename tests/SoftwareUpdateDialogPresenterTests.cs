@@ -6,6 +6,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.Tests
     using System.Runtime.InteropServices;
     using System.Threading;
     using System.Windows.Forms;
+    using Microsoft.Win32;
     using Nokia.CareSuite.DataPackages;
     using Nokia.CareSuite.PlugIns.DataPackageDownload;
     using Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.Properties;
@@ -137,10 +138,16 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.Tests
             Assert.Equal(answer == DialogResult.OK, this.view.SoftwareUpdateError == null);
         }
 
-        [Fact]
-        public void StepThatFailsBeforeTheFlashLeavesItsUri()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void StepThatFailsBeforeTheFlashLeavesItsUri(bool flashDirKeyMissing)
         {
             TestFiles.SetFlashDir(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+            if (flashDirKeyMissing)
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(@"Software\Nokia Mobile Phones\TssShared\Common\FlashUpdate_CS");
+            }
 
             this.Start();
 

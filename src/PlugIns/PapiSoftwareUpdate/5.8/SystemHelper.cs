@@ -14,7 +14,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate
         public string GetRegistryValue(string registryKey, string registryValue)
         {
             RegistryKey key = Registry.LocalMachine.OpenSubKey(registryKey);
-            return key.GetValue(registryValue) as string;
+            return key == null ? null : key.GetValue(registryValue) as string;
         }
 
         public Stream GetFileStream(string path)

@@ -330,7 +330,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.SoftwareUpdateDialog
         {
             string result = this.systemHelper.GetRegistryValue(@"Software\Nokia Mobile Phones\TssShared\Common\FlashUpdate_CS", "FlashDir");
 
-            if (result.EndsWith(Path.DirectorySeparatorChar.ToString()) || result.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
+            if (result != null && (result.EndsWith(Path.DirectorySeparatorChar.ToString()) || result.EndsWith(Path.AltDirectorySeparatorChar.ToString())))
             {
                 result = result.Remove(result.Length - 1);
             }
