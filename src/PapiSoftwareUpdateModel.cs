@@ -151,23 +151,20 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate
         {
             if (canceled)
             {
-                var createReportCanceled = new ActionReport("PapiSoftwareUpdate", "Software Update", ActionStatus.Progress, Resources.SoftwareUpdateCanceledMessage);
-                this.actionReportSender.Send(createReportCanceled);
+                this.actionReportSender.Send(new ActionReport("PapiSoftwareUpdate", "Software Update", ActionStatus.Progress, Resources.SoftwareUpdateCanceledMessage));
             }
             else if (exception == null)
             {
-                var createReportCompleted = new ActionReport("PapiSoftwareUpdate", "Software Update", ActionStatus.Success, Resources.SoftwareUpdateCompletedMessage);
-                this.actionReportSender.Send(createReportCompleted);
+                this.actionReportSender.Send(new ActionReport("PapiSoftwareUpdate", "Software Update", ActionStatus.Success, Resources.SoftwareUpdateCompletedMessage));
             }
             else
             {
-                var createReportFail = new ActionReport(
+                this.actionReportSender.Send(new ActionReport(
                     "PapiSoftwareUpdate",
                     "Software Update",
                     ActionStatus.Progress,
                     exception,
-                    Resources.SoftwareUpdateFailedMessage);
-                this.actionReportSender.Send(createReportFail);
+                    Resources.SoftwareUpdateFailedMessage));
             }
         }
 

@@ -149,7 +149,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.MultiRofs
                     }
                 }
                 
-                if (isRofsValid && isRofsVersionValid != false)
+                if (isRofsValid && isRofsVersionValid)
                 {
                     ret.Add(rofsIndex, version);
                 }

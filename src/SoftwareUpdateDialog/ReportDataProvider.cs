@@ -412,7 +412,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.SoftwareUpdateDialog
 
         private string GetUriDescription()
         {
-            string description = string.Empty;
+            string description;
 
             if(!uriDescriptions.TryGetValue(Uri, out description))
             {

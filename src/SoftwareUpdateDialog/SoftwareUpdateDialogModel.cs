@@ -94,7 +94,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.SoftwareUpdateDialog
                 int maxBatteryLevel = batteryManager.GetBatteryBar().Maximum;
                 int batteryLevel = batteryManager.GetBatteryBar().Remaining;
                 double minRatio = 25.0 / 100;
-                double ratio = (double)batteryLevel / (double)maxBatteryLevel;
+                double ratio = (double)batteryLevel / maxBatteryLevel;
 
                 if (ratio <= minRatio)
                 {
@@ -112,7 +112,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.SoftwareUpdateDialog
         public bool IsChargerConnected()
         {
             var energyManager = ((IEnergyManagement)this.product.EnergyManagement).EnergyManagementCharging as IEnergyManagementCharging5;
-            EnumEnergyManagementChargerStatus status = unchecked((EnumEnergyManagementChargerStatus)(-1));
+            EnumEnergyManagementChargerStatus status;
 
             try
             {
@@ -298,8 +298,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.SoftwareUpdateDialog
 
         private void HandleFirmwareUpdateOnProgressEvent(string message, int currentProgress, int totalProgress)
         {
-            ProgressChangedEventArgs progressChangedEventArgs = new ProgressChangedEventArgs(currentProgress, message, ProgressType.Normal);
-            this.RaiseEvent(this.ProgressChanged, progressChangedEventArgs);
+            this.RaiseEvent(this.ProgressChanged, new ProgressChangedEventArgs(currentProgress, message, ProgressType.Normal));
         }
 
         private void HandleDataPackageDownloadProgressChanged(object sender, Nokia.CareSuite.PlugIns.DataPackageDownload.ProgressChangedEventArgs e)

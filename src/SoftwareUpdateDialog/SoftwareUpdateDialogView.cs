@@ -39,8 +39,7 @@ namespace Nokia.CareSuite.PlugIns.PapiSoftwareUpdate.SoftwareUpdateDialog
 
             using (WarningDialog dialog = new WarningDialog(message, title, buttons, Resources.Feature_Icon))
             {
-                DialogResult result = dialog.ShowDialog(this);
-                return result;
+                return dialog.ShowDialog(this);
             }
         }
 
